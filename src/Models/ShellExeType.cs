@@ -1,0 +1,9 @@
+namespace UpdaterServiceUtility.Models
+{
+    public enum ShellExeType
+    {
+        Explorer,
+        SelfService,
+        Other         // Other executable
+    }
+}
