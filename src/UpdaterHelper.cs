@@ -141,7 +141,7 @@ namespace UpdaterServiceUtility
         public static extern bool IsShowSFPolicyPopUp();
 
         [DllImport("ObrotroReceiverUpdaterHelper.dll", EntryPoint = "GetAutoUpdateState", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
-        public static extern AUTOUPDATE_STATE GetAutoUpdateState(IntPtr policyinfo, int sessionId = -1, IntPtr hUserSessionToken = 0);
+        public static extern AUTOUPDATE_STATE GetAutoUpdateState(IntPtr policyinfo, int sessionId = -1, IntPtr hUserSessionToken = default);
 
         [DllImport("ObrotroReceiverUpdaterHelper.dll", EntryPoint = "SetDownloadStatus")]
         public static extern void SetDownloadStatus(UInt32 dwStatus);
@@ -157,7 +157,7 @@ namespace UpdaterServiceUtility
 
 
         [DllImport("ObrotroReceiverUpdaterHelper.dll", EntryPoint = "GetAutoUpdateSchedulerPolicy", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
-        public static extern bool GetAutoUpdateSchedulerPolicy(ref IntPtr autoUpdateSchedulerPolicy, IntPtr hUserSessionToken = 0);
+        public static extern bool GetAutoUpdateSchedulerPolicy(ref IntPtr autoUpdateSchedulerPolicy, IntPtr hUserSessionToken = default);
 
         /// <summary>
         /// Checks if user is active to trigger auto update
@@ -203,7 +203,7 @@ namespace UpdaterServiceUtility
 
         public UpdaterServiceUtility.Models.AUTOUPDATE_STATE GetAutoUpdateState(IntPtr policyinfo)
         {
-            return NativeUpdaterHelper.GetAutoUpdateState(policyinfo, -1 , 0);
+            return NativeUpdaterHelper.GetAutoUpdateState(policyinfo, -1 , IntPtr.Zero);
         }
 
         public uint SetUpdaterCheckTimeAsCurrentTime()
