@@ -694,7 +694,7 @@ namespace UpdaterServiceUtility
                 }
 
                 acInstallPath = new CWAHelper().GetCWAInstallLocationFromMSUninstallKey();
-                acInstallPath = Path.Combine(acInstallPath, @"ICA Client\");
+                acInstallPath = Path.Combine(acInstallPath, "ICA Client" + Path.DirectorySeparatorChar);
                 if (Directory.Exists(acInstallPath))
                 {
                     // Do best effort
