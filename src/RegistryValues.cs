@@ -439,7 +439,7 @@ namespace UpdaterServiceUtility
         /// <returns>A <see cref="bool"/> value.</returns>
         public bool isAppProtectionDormant()
         {
-            return Registry.LocalMachine.OpenSubKey(IsAppProtectionActivePath + "\\" + IsAppProtectionActiveKeyName) == null;
+            return Registry.LocalMachine.OpenSubKey(IsAppProtectionActivePath)?.GetValue(IsAppProtectionActiveKeyName) == null;
         }
 
         /// <summary>
@@ -576,9 +576,9 @@ namespace UpdaterServiceUtility
         /// <returns>A <see cref="bool"/> representing success.</returns>
         public bool IsDataProtectionOnDemandInstallationDone()
         {
-            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(IsDataProtectionActivePath + @"\" + IsAppDataProtectionOnDemandInstallationDone))
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(IsDataProtectionActivePath))
             {
-                return key != null;
+                return key?.GetValue(IsAppDataProtectionOnDemandInstallationDone) != null;
             }
         }
 
@@ -605,7 +605,7 @@ namespace UpdaterServiceUtility
         /// <returns>A <see cref="bool"/> value.</returns>
         public bool IsDataProtectionDormant()
         {
-            return Registry.LocalMachine.OpenSubKey(IsDataProtectionActivePath + @"\" + IsDataProtectionActiveKeyName) == null;
+            return Registry.LocalMachine.OpenSubKey(IsDataProtectionActivePath)?.GetValue(IsDataProtectionActiveKeyName) == null;
         }
 
         /// <summary>
