@@ -20,14 +20,25 @@ namespace UpdaterServiceUtility.Tests
 
         private readonly RegistryValues registryValues = new RegistryValues();
 
+        public InstallLocationTests()
+        {
+            // Start from the registry that the service finds on a new machine.
+            RemoveKeys();
+        }
+
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("OBROTRO_PREVIOUS_ADMIN_INSTALL", null);
+            RemoveKeys();
+            Directory.Delete(this.root, true);
+        }
+
+        private static void RemoveKeys()
+        {
             Registry.CurrentUser.DeleteSubKeyTree(IcaClientKey, false);
             Registry.LocalMachine.DeleteSubKeyTree(IcaClientKey, false);
             Registry.LocalMachine.DeleteSubKeyTree(AdpKey, false);
             Registry.LocalMachine.DeleteSubKeyTree(UninstallKey, false);
-            Directory.Delete(this.root, true);
         }
 
         private string Folder(params string[] names)

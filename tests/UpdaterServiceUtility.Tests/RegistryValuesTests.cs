@@ -14,6 +14,12 @@ namespace UpdaterServiceUtility.Tests
 
         private readonly RegistryValues registryValues = new RegistryValues();
 
+        public RegistryValuesTests()
+        {
+            // Start from the registry that the service finds on a new machine, e.g. after a run of the example.
+            this.Dispose();
+        }
+
         public void Dispose()
         {
             foreach (string key in new[] { IcaClientKey, LowerFiltersKey, @"Software\Obrotro\AppProtection", @"SOFTWARE\Obrotro\AppDataProtection" })
