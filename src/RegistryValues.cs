@@ -173,7 +173,7 @@ namespace UpdaterServiceUtility
                 {
                     if (parentKey != null)
                     {
-                        parentKey.SetValue(LastAutoUpdateCheckDateTime, dateTime.ToString("yyyy-MM-ddTHH:mm:ss"), RegistryValueKind.String);
+                        parentKey.SetValue(LastAutoUpdateCheckDateTime, dateTime.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture), RegistryValueKind.String);
 
                         parentKey.Close();
                     }

@@ -52,7 +52,7 @@ namespace UpdaterServiceUtility.ProcessLaunch
 
                 if (AppLaunchApis.DuplicateTokenEx(hDupedToken, tokenAccess, ref sa, SecurityImpersonationLevel.SecurityImpersonation, TokenType.TokenPrimary, ref hUserToken))
                 {
-                    bool success = AppLaunchApis.CreateProcessAsUser(hUserToken, null, processFilePath + " " + arguments, ref sa,
+                    bool success = AppLaunchApis.CreateProcessAsUser(hUserToken, null, "\"" + processFilePath + "\" " + arguments, ref sa,
                         ref sa, false, 0, IntPtr.Zero, workingDirectory, ref si, out procInfo);
 
                     if (success)

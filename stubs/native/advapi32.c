@@ -33,7 +33,8 @@ int DuplicateTokenEx(void *token, uint32_t access, void *attributes, int level, 
     return token != NULL;
 }
 
-/* The command line, split at spaces, gives the program's path and its arguments; it starts in currentDirectory. */
+/* The command line, split at spaces outside double quotes (the quotes dropped), gives the program's path and its
+ * arguments; it starts in currentDirectory. */
 int CreateProcessAsUserW(void *token, const uint16_t *applicationName, const uint16_t *commandLine, void *processAttributes,
                          void *threadAttributes, int inheritHandles, uint32_t creationFlags, void *environment,
                          const uint16_t *currentDirectory, void *startupInfo, PROCESS_INFORMATION *processInformation)
@@ -43,8 +44,23 @@ int CreateProcessAsUserW(void *token, const uint16_t *applicationName, const uin
     char *directory = utf16_to_utf8(currentDirectory);
     char **argv = calloc(line ? strlen(line) / 2 + 2 : 1, sizeof *argv);
     int argc = 0;
-    for (char *part = line ? strtok(line, " ") : NULL; part; part = strtok(NULL, " "))
-        argv[argc++] = part;
+    char *out = line;
+    for (char *in = line; in && *in;) {
+        if (*in == ' ') {
+            in++;
+            continue;
+        }
+        argv[argc++] = out;
+        for (int quoted = 0; *in && (quoted || *in != ' '); in++) {
+            if (*in == '"')
+                quoted = !quoted;
+            else
+                *out++ = *in;
+        }
+        if (*in)
+            in++;
+        *out++ = '\0';
+    }
 
     pid_t pid = 0;
     int started = 0;

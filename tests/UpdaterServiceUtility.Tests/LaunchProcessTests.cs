@@ -8,7 +8,7 @@ namespace UpdaterServiceUtility.Tests
 
     public class LaunchProcessTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + " Program Files");
 
         public void Dispose()
         {

@@ -1,6 +1,7 @@
 namespace UpdaterServiceUtility.Tests
 {
     using System;
+    using System.Globalization;
     using Microsoft.Win32;
     using Xunit;
 
@@ -67,6 +68,19 @@ namespace UpdaterServiceUtility.Tests
 
             Assert.True(this.registryValues.SetAutoUpdateCheckDateTime(new DateTime(2026, 12, 11, 9, 15, 42, 678)));
             Assert.Equal(new DateTime(2026, 12, 11, 9, 15, 42), this.registryValues.GetLastAutoUpdateCheckDateTime());
+
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                // The Thai Buddhist calendar counts 2569 for 2026.
+                CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+                Assert.True(this.registryValues.SetAutoUpdateCheckDateTime(new DateTime(2026, 12, 11, 9, 15, 42)));
+                Assert.Equal(new DateTime(2026, 12, 11, 9, 15, 42), this.registryValues.GetLastAutoUpdateCheckDateTime());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
