@@ -22,7 +22,7 @@ namespace UpdaterServiceUtility
 
         bool IsPreviousAdminInstall();
 
-        void SetAutoUpdateCallerConfig(AUTOUPDATE_SCENARIO aUTOUPDATE_SCENARIO, string pluginIDsList);
+        void SetAutoUpdateCallerConfig(AUTOUPDATE_SCENARIO autoUpdateScenario, string pluginIDsList);
 
         void UpdateSpecifiedPluginStatus(string pluginId, PLUGININSTALL_STATUS statusCode);
     }

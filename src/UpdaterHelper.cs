@@ -170,15 +170,15 @@ namespace UpdaterServiceUtility
         [DllImport("ObrotroReceiverUpdaterHelper.dll", EntryPoint = "IsUpdateEligibleBasedOnGACSFilePresence", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
         public static extern bool IsUpdateEligibleBasedOnGACSFilePresence();
 
-        public static void SetAutoUpdateCallerConfig(AUTOUPDATE_SCENARIO aUTOUPDATE_SCENARIO, string pluginIDsList)
+        public static void SetAutoUpdateCallerConfig(AUTOUPDATE_SCENARIO autoUpdateScenario, string pluginIDsList)
         {
             try
             {
-                _aUTOUPDATE_SCENARIO   = aUTOUPDATE_SCENARIO;
-                SetAutoUpdateCallConfig(aUTOUPDATE_SCENARIO, pluginIDsList);
+                _aUTOUPDATE_SCENARIO   = autoUpdateScenario;
+                SetAutoUpdateCallConfig(autoUpdateScenario, pluginIDsList);
                 // Store the plugin id list for install and configure scenario
                 _pluginIDsList = pluginIDsList;
-                if (aUTOUPDATE_SCENARIO == AUTOUPDATE_SCENARIO.FTU || aUTOUPDATE_SCENARIO == AUTOUPDATE_SCENARIO.INSTALL_SPECIFIED_PLUGINS)
+                if (autoUpdateScenario == AUTOUPDATE_SCENARIO.FTU || autoUpdateScenario == AUTOUPDATE_SCENARIO.INSTALL_SPECIFIED_PLUGINS)
                 {
                     _genericAutoUpdateScenario = false;
                 }
@@ -231,9 +231,9 @@ namespace UpdaterServiceUtility
             return NativeUpdaterHelper.IsPreviousAdminInstall();
         }
 
-        public void SetAutoUpdateCallerConfig(AUTOUPDATE_SCENARIO aUTOUPDATE_SCENARIO, string pluginIDsList)
+        public void SetAutoUpdateCallerConfig(AUTOUPDATE_SCENARIO autoUpdateScenario, string pluginIDsList)
         {
-            NativeUpdaterHelper.SetAutoUpdateCallerConfig(aUTOUPDATE_SCENARIO, pluginIDsList);
+            NativeUpdaterHelper.SetAutoUpdateCallerConfig(autoUpdateScenario, pluginIDsList);
         }
 
         public void UpdateSpecifiedPluginStatus(string pluginId, PLUGININSTALL_STATUS statusCode)
