@@ -255,20 +255,20 @@ namespace UpdaterServiceUtility
         {
             try
             {
-                string icaclientInstallPath = string.Empty;
+                string adpInstallPath = string.Empty;
                 using (RegistryKey parentKey = Registry.LocalMachine.OpenSubKey(ADPInstallRegistryPath))
                 {
                     object value = parentKey?.GetValue(InstallDir);
 
                     if (value != null && Directory.Exists(value.ToString()))
                     {
-                        icaclientInstallPath = value.ToString();
+                        adpInstallPath = value.ToString();
                     }
 
                     parentKey?.Close();
                 }
 
-                return icaclientInstallPath;
+                return adpInstallPath;
             }
             catch (Exception)
             {

@@ -28,10 +28,10 @@ namespace UpdaterServiceUtility
         /// <summary>
         /// Get available updates
         /// </summary>
-        /// <param name="ppICASessions">String Array of available updates</param>
+        /// <param name="ppAvailableUpdates">String Array of available updates</param>
         /// <returns>Number of available updates. -1 on erro</returns>
         [DllImport("ObrotroReceiverUpdaterHelper.dll", EntryPoint = "GetAvailableUpdates", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
-        public static extern int GetAvailableUpdates(ref IntPtr ppICASessions);
+        public static extern int GetAvailableUpdates(ref IntPtr ppAvailableUpdates);
 
         /// <summary>
         /// Triggers native caller cancellation function in download phase
