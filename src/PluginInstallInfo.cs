@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using UpdaterServiceUtility.Models;
-using UpdaterServiceUtility;
 using UtilityDotNet;
 
 namespace UpdaterServiceUtility
@@ -26,8 +25,8 @@ namespace UpdaterServiceUtility
             else
             {
                 string icaClientLocation = new RegistryValues().GetIcaClientInstallationPath();
-                rootPath = !string.IsNullOrWhiteSpace(icaClientLocation) ? icaClientLocation : Path.GetTempPath() ;
-            };
+                rootPath = !string.IsNullOrWhiteSpace(icaClientLocation) ? icaClientLocation : Path.GetTempPath();
+            }
 
             return Path.Combine(rootPath, "ObrotroPluginInstallInfo.json");
         }

@@ -465,11 +465,10 @@ namespace UpdaterServiceUtility
         /// <returns>A <see cref="string"/> representing the ImagePath.</returns>
         public string GetAppProtectionServiceExePath()
         {
-            string registrypath = AppPSvcPath;
             string keyName = "ImagePath";
             try
             {
-                using (RegistryKey parentKey = Registry.LocalMachine.OpenSubKey(registrypath))
+                using (RegistryKey parentKey = Registry.LocalMachine.OpenSubKey(AppPSvcPath))
                 {
                     return parentKey?.GetValue(keyName).ToString().Trim('"');
                 }

@@ -192,7 +192,7 @@ namespace UpdaterServiceUtility
         [DllImport("ObrotroReceiverUpdaterHelper.dll", EntryPoint = "UpdateSpecifiedPluginStatus", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
         public static extern void UpdateSpecifiedPluginStatus(string pluginId, PLUGININSTALL_STATUS statusCode);
 
-    }// ======================================== class UpdaterHelper ========================================
+    }
 
     public class UpdaterHelper : IUpdaterHelper
     {
@@ -201,7 +201,7 @@ namespace UpdaterServiceUtility
             NativeUpdaterHelper.WriteUILog(log);
         }
 
-        public UpdaterServiceUtility.Models.AUTOUPDATE_STATE GetAutoUpdateState(IntPtr policyinfo)
+        public AUTOUPDATE_STATE GetAutoUpdateState(IntPtr policyinfo)
         {
             return NativeUpdaterHelper.GetAutoUpdateState(policyinfo, -1 , IntPtr.Zero);
         }

@@ -97,7 +97,7 @@ namespace UpdaterServiceUtility
                                74u, // WM_COPYDATA
                                new IntPtr(wParam),
                                lParam,
-                               WinApi.SendMessageTimeoutFlags.SMTO_ABORTIFHUNG,
+                               SendMessageTimeoutFlags.SMTO_ABORTIFHUNG,
                                1000u,
                                out lpdwResult);
             return lpdwResult;

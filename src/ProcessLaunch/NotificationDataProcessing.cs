@@ -25,7 +25,7 @@ namespace UpdaterServiceUtility.ProcessLaunch
 
             try
             {
-                return JsonConvert.DeserializeObject<NotificationData>(System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(argument)));
+                return JsonConvert.DeserializeObject<NotificationData>(Encoding.UTF8.GetString(Convert.FromBase64String(argument)));
             }
             catch (Exception)
             {
@@ -68,7 +68,7 @@ namespace UpdaterServiceUtility.ProcessLaunch
                     HideKnowMoreButton = hideKnowMoreButton
                 };
 
-                return System.Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(notificationData)));
+                return Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(notificationData)));
 
             }
             catch (Exception)
